@@ -1,0 +1,53 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Configuration.Install;
+using System.IO;
+using System.Security.AccessControl;
+using System.Security.Principal;
+
+namespace InstallerCustomBehaviorCoreRelay {
+    /// <summary>
+    /// Grants NTFS permissions to the shared runtime
+    /// directories under <c>%ProgramData%\ebid\CoreRelay\</c> after MSI
+    /// install.
+    /// </summary>
+    [RunInstaller(true)]
+    public class PermissionManager : Installer {
+        private static readonly string propFolder =
+            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ralsarex\\CoreRelay\\";
+
+        public override void Install(IDictionary stateSaver) {
+            base.Install(stateSaver);
+        }
+
+        public override void Commit(IDictionary savedState) {
+            base.Commit(savedState);
+
+            AddPermission(propFolder + "cache", "Authenticated Users");
+            AddPermission(propFolder + "prop", "Authenticated Users");
+            AddPermission(propFolder + "wrapper", "Authenticated Users");
+
+            string dir = Context.Parameters["dir"];
+            dir = dir.Substring(0, dir.Length - 1);
+            File.Delete(dir + "bin\\InstallerCustomBehavior.InstallState");
+        }
+
+        /// <summary>
+        /// Sets a full-control, inheritable access rule for the given account
+        /// on the directory's existing ACL.
+        /// </summary>
+        private void AddPermission(string path, string permission) {
+            FileSystemAccessRule accessRule = new FileSystemAccessRule(
+                new NTAccount(permission),
+                FileSystemRights.FullControl,
+                InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
+                PropagationFlags.None,
+                AccessControlType.Allow);
+
+            DirectorySecurity objDirectorySecurity = Directory.GetAccessControl(path);
+            objDirectorySecurity.SetAccessRule(accessRule);
+            Directory.SetAccessControl(path, objDirectorySecurity);
+        }
+    }
+}
