@@ -24,9 +24,9 @@ namespace InstallerCustomBehaviorCoreRelay {
         public override void Commit(IDictionary savedState) {
             base.Commit(savedState);
 
-            AddPermission(propFolder + "cache", "Authenticated Users");
-            AddPermission(propFolder + "prop", "Authenticated Users");
-            AddPermission(propFolder + "wrapper", "Authenticated Users");
+            AddPermission(propFolder + "cache", "S-1-5-11");
+            AddPermission(propFolder + "prop", "S-1-5-11");
+            AddPermission(propFolder + "wrapper", "S-1-5-11");
 
             string dir = Context.Parameters["dir"];
             dir = dir.Substring(0, dir.Length - 1);
@@ -39,7 +39,7 @@ namespace InstallerCustomBehaviorCoreRelay {
         /// </summary>
         private void AddPermission(string path, string permission) {
             FileSystemAccessRule accessRule = new FileSystemAccessRule(
-                new NTAccount(permission),
+                new SecurityIdentifier(permission),
                 FileSystemRights.FullControl,
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                 PropagationFlags.None,
