@@ -37,9 +37,9 @@ namespace InstallerCustomBehaviorCoreRelay {
         /// Sets a full-control, inheritable access rule for the given account
         /// on the directory's existing ACL.
         /// </summary>
-        private void AddPermission(string path, string permission) {
+        private void AddPermission(string path, string account) {
             FileSystemAccessRule accessRule = new FileSystemAccessRule(
-                new SecurityIdentifier(permission),
+                new SecurityIdentifier(account),
                 FileSystemRights.FullControl,
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                 PropagationFlags.None,
