@@ -14,7 +14,7 @@ namespace InstallerCustomBehaviorCoreRelay {
     /// </summary>
     [RunInstaller(true)]
     public class PermissionManager : Installer {
-        private static readonly string propFolder =
+        private static readonly string coreRelayFolder =
             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ralsarex\\CoreRelay\\";
 
         public override void Install(IDictionary stateSaver) {
@@ -24,9 +24,9 @@ namespace InstallerCustomBehaviorCoreRelay {
         public override void Commit(IDictionary savedState) {
             base.Commit(savedState);
 
-            AddPermission(propFolder + "cache", "S-1-5-11");
-            AddPermission(propFolder + "prop", "S-1-5-11");
-            AddPermission(propFolder + "wrapper", "S-1-5-11");
+            AddPermission(coreRelayFolder + "cache", "S-1-5-11");
+            AddPermission(coreRelayFolder + "prop", "S-1-5-11");
+            AddPermission(coreRelayFolder + "wrapper", "S-1-5-11");
 
             string dir = Context.Parameters["dir"];
             dir = dir.Substring(0, dir.Length - 1);
